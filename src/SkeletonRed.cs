@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public class SkeletonRed : MaskBase
+{
+    void Awake()
+    {
+
+    }
+
+    public override void OnUpdate()
+    {
+        base.OnUpdate();
+    }
+
+    public override void ShowMask(bool bActive)
+    {
+        base.ShowMask(bActive);
+
+        if (bActive)
+        {
+
+        }
+    }
+}
