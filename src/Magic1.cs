@@ -1,5 +1,5 @@
 using UnityEngine;
-using TrackerSDK;
+using static TrackerSDK;
 using Newtonsoft.Json;
 
 public class Magic1 : MaskBase {

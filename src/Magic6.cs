@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using TrackerSDK;
+using static TrackerSDK;
 using Newtonsoft.Json;
 
 

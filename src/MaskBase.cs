@@ -131,7 +131,7 @@ public class MaskBase : MonoBehaviour
 			Debug.LogError ("PlayAnimation Faild " + ConfigRes.getMaskItemName(maskitem));
 		}
 	}
-	public virtual void PlayAudio(bool bPlay, bool bloop)
+	public virtual void PlayAudio(bool bPlay, bool bloop = false)
 	{
 		ResManager.Instance.AudioMgr.Play (bPlay, maskitem, gameObject.transform,bloop);
 	}
@@ -211,7 +211,7 @@ public class MaskBase : MonoBehaviour
 	}
 	public bool IsModelPermanent()
 	{
-		return (createState & CreateState.CreateModelPermanent) > 0;
+		return (createState & CreateState.CreatePermanent) > 0;
 	}
 
 	public virtual void OnExit()

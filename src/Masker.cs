@@ -124,12 +124,12 @@ public class Masker : MonoBehaviour {
     private void PreCreateModel()
     {
         MaskBase singleHillary = ResManager.Instance.CreateSingleMask(ConfigRes.MaskItem.Hillary, FaceType.SingleFace) as Hillary;
-        singleHillary.SetCreateState(CreateState.Created | CreateState.Initialing | CreateState.Hide);
+        singleHillary.SetCreateState(CreateState.OnCreate | CreateState.CreateHide);
         //show的过程中，创建第一次，不显示；第二次直接显示出来。
         ResManager.Instance.ShowEnslavedModel(ref singleHillary, false);
 
         MaskBase singleTrump = ResManager.Instance.CreateSingleMask(ConfigRes.MaskItem.Trump, FaceType.SingleFace) as Trump;
-        singleTrump.SetCreateState(CreateState.Created | CreateState.Initialing | CreateState.Hide);
+        singleTrump.SetCreateState(CreateState.OnCreate | CreateState.CreateHide);
         ResManager.Instance.ShowEnslavedModel(ref singleTrump, false);
     }
     
@@ -339,7 +339,7 @@ public class Masker : MonoBehaviour {
     {
         GameObject capture = GameObject.Find("3DCamera");
         //Behaviour是组件的基类。
-        BilateralFilter lbf = capture.GetComponent<BilateralFilter>();
+        ColorBrightFilter lbf = capture.GetComponent<ColorBrightFilter>();
         ((Behaviour)lbf).enabled = enabled;
     }
 
@@ -356,7 +356,7 @@ public class Masker : MonoBehaviour {
     public void openBeautifyFilter(bool enabled)
     {
         GameObject capture = GameObject.Find("3DCamera");
-        BilateralFilter lbf = capture.GetComponent<BilateralFilter>();
+        ColorBrightFilter lbf = capture.GetComponent<ColorBrightFilter>();
         lbf.through = !enabled;
     }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using TrackerSDK;
+using static TrackerSDK;
 using Newtonsoft.Json;
 
 public class MidRabbit : MaskBase {
@@ -26,7 +26,7 @@ public class MidRabbit : MaskBase {
         if (_algo != null) {
             float _rotSpeed = Mathf.PingPong(Time.time, 1f);
             leftEys.transform.localRotation = Quaternion.Euler(new Vector3(-5f + _rotSpeed *40f,-90, -5.96f+ _algo.modify_Roll));
-            leftEys.transform.localRotation = Quaternion.Euler(new Vector3(-5f + _rotSpeed * 40f, -90, 8f + _algo.modify_Roll));
+            rightEys.transform.localRotation = Quaternion.Euler(new Vector3(-5f + _rotSpeed * 40f, -90, 8f + _algo.modify_Roll));
         }
         
     }
