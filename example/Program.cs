@@ -9,6 +9,7 @@ using UnityEngine;
 //   frame FILE.png [N]        the camera films the picture for N frames (1 if not given)
 //   OBJECT METHOD [ARG]       a message, as the Android app sends it; a frame runs after it
 //   dump                      the visible state of the masks and the camera plane
+//   # ...                     a comment, printed as it is
 public static class Program
 {
     static readonly Dictionary<string, Color32[]> pictures = new Dictionary<string, Color32[]>();
@@ -21,11 +22,15 @@ public static class Program
         while ((line = Console.ReadLine()) != null)
         {
             string[] words = line.Trim().Split(' ', 3);
-            if (words[0].Length == 0 || words[0].StartsWith("#"))
+            if (words[0].Length == 0)
             {
                 continue;
             }
-            if (words[0] == "dump")
+            if (words[0].StartsWith("#"))
+            {
+                Console.WriteLine(line);
+            }
+            else if (words[0] == "dump")
             {
                 Console.Write(Dump());
             }

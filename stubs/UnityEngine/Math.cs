@@ -51,8 +51,6 @@ namespace UnityEngine
             return Axis(0, 1, 0, euler.y) * Axis(1, 0, 0, euler.x) * Axis(0, 0, 1, euler.z);
         }
 
-        public static Quaternion Euler(float x, float y, float z) { return Euler(new Vector3(x, y, z)); }
-
         static Quaternion Axis(float ax, float ay, float az, float degrees)
         {
             float h = degrees * Mathf.Deg2Rad / 2, s = Mathf.Sin(h);
@@ -123,7 +121,6 @@ namespace UnityEngine
         public static float Max(float a, float b) { return a > b ? a : b; }
         public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
         public static float Clamp01(float v) { return Clamp(v, 0, 1); }
-        public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
         public static float PingPong(float t, float length)
         {

@@ -153,7 +153,7 @@ static void lay_points(st_mobile_106_t *f, spot_t left, spot_t right, spot_t mou
         float cu = eyes[e].u, cv = eyes[e].v;
         float du[6] = {-ew, -ew / 3, ew / 3, ew, ew / 3, -ew / 3}, dv[6] = {0, -eh, -eh, 0, eh, eh};
         for (int i = 0; i < 6; i++) {
-            pu[b + i] = cu + (e ? -du[i] : du[i]);
+            pu[b + i] = cu + du[i];
             pv[b + i] = cv + dv[i];
         }
     }
