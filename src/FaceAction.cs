@@ -18,6 +18,7 @@ public class FaceAction
 	{
 		ReInit();
 		stateAction = new ModelState();
+		stateAction.Init();
 	}
 
 	public void SetTrackResult(TrackerSDK.st_mobile_106_t result)
