@@ -17,16 +17,16 @@ namespace UnityEngine
     {
         public float x, y, z;
         public static readonly Vector3 zero = new Vector3(0, 0, 0);
-        public static readonly Vector3 one = new Vector3(1, 1, 1);
+        internal static readonly Vector3 one = new Vector3(1, 1, 1);
 
         public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
 
         public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
         public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
         public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
-        public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
+        internal static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
-        public Vector3 normalized
+        internal Vector3 normalized
         {
             get
             {
@@ -41,7 +41,7 @@ namespace UnityEngine
     public struct Quaternion
     {
         public float x, y, z, w;
-        public static readonly Quaternion identity = new Quaternion(0, 0, 0, 1);
+        internal static readonly Quaternion identity = new Quaternion(0, 0, 0, 1);
 
         public Quaternion(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
@@ -57,7 +57,7 @@ namespace UnityEngine
             return new Quaternion(ax * s, ay * s, az * s, Mathf.Cos(h));
         }
 
-        public static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
+        internal static Quaternion Inverse(Quaternion q) { return new Quaternion(-q.x, -q.y, -q.z, q.w); }
 
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
@@ -106,21 +106,21 @@ namespace UnityEngine
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
-        public const float Deg2Rad = PI / 180f;
-        public const float Rad2Deg = 180f / PI;
+        internal const float Deg2Rad = PI / 180f;
+        internal const float Rad2Deg = 180f / PI;
 
         public static float Abs(float f) { return Math.Abs(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
-        public static float Asin(float f) { return (float)Math.Asin(f); }
-        public static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
+        internal static float Asin(float f) { return (float)Math.Asin(f); }
+        internal static float Atan2(float y, float x) { return (float)Math.Atan2(y, x); }
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
         public static float Min(float a, float b) { return a < b ? a : b; }
         public static int Min(int a, int b) { return a < b ? a : b; }
         public static float Max(float a, float b) { return a > b ? a : b; }
-        public static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
-        public static float Clamp01(float v) { return Clamp(v, 0, 1); }
+        internal static float Clamp(float v, float min, float max) { return v < min ? min : (v > max ? max : v); }
+        internal static float Clamp01(float v) { return Clamp(v, 0, 1); }
 
         public static float PingPong(float t, float length)
         {
