@@ -63,6 +63,10 @@ public class Algorithm
                                 {
                                     modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 8) / 120, 0.142857149f);
                                 }
+                                else
+                                {
+                                    modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 11) / 100, 0.1f);
+                                }
                                 if (modify_Pitch > this.factor_Pitch0)
                                 {
                                     modify_Eye = modify_Eye * Mathf.Cos((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI);

@@ -23,7 +23,7 @@ public class FlashLampControl : MonoBehaviour
 	
 	void CreateFlash ()
 	{
-		int index = UnityEngine.Random.Range (0, 2);
+		int index = UnityEngine.Random.Range (0, 3);
 		float posX = UnityEngine.Random.Range (-RangeX, RangeX);
 		float posY = UnityEngine.Random.Range (-RangeY, RangeY);
 		Vector3 vPos = new Vector3 (posX, posY, PosZ);

@@ -5,6 +5,8 @@ public class Flower : MaskBase
 {
 	private GameObject flowerBoneOn;
 	private ParticleSystem flowerPS;
+	private float minYaw = 0;
+	private float maxYaw = 0;
 
 	
 	public Flower()
@@ -39,8 +41,6 @@ public class Flower : MaskBase
 			
 		// checkt yaw
 		TrackerSDK.st_mobile_106_t faceResult = Masker.Instance.trackerData.GetFirstFaceResult();
-		float minYaw = 0;
-		float maxYaw = 0;
 		if(faceResult.yaw < minYaw)
 		{
 			minYaw = faceResult.yaw;

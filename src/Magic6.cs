@@ -77,7 +77,7 @@ public class Magic6 : MagicMaskBase {
         _renderer.material.SetColor("_ColorMask", new Color(0, 0f, 0f, 0f));
         _renderer.material.SetColor("_ColorRGB", new Color(179f/255f, 179f / 255f, 179f / 255f, 1f));
 
-        if (Mathf.Abs(vecLastChinPos.x - _chinCenterX) > 1f) {
+        if (Mathf.Abs(vecLastChinPos.x - _chinCenterY) > 1f) {
 
             vecLastChinPos.x = _chinCenterY;
             vecLastChinPos.y = _chinCenterX;
@@ -94,9 +94,9 @@ public class Magic6 : MagicMaskBase {
                     float __moveY = _hit.point.y - vecLastPoint.y;
                     Vector3 __preVec = emotooth.transform.position;
                     emotooth.transform.position = new Vector3(__preVec.x, __preVec.y+ __moveY, __preVec.z);
-                    vecLastPoint = _hit.point;
                     Debug.Log("Change Pos");
                 }
+                vecLastPoint = _hit.point;
 
             } else {
                 Debug.Log("raycast not hit");

@@ -91,7 +91,7 @@ public class PartitleManager
                     {
                         psystem.loop = bLoop;
                         psystem.Play(true);
-                        if (bLoop)
+                        if (!bLoop)
                         {
                             Object.Destroy(clone, psystem.duration);
                         }

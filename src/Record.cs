@@ -61,6 +61,7 @@ public class Record : MonoBehaviour  {
 		Debug.Log("finished to save image file. path = " + _FilePath);
 		saveImageFinished (_FilePath);
 		capTex.Resize (1, 1);
+		Destroy (capTex);
 		
 	}
 

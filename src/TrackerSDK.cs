@@ -204,6 +204,8 @@ public class TrackerSDK : MonoBehaviour {
     private IEnumerator CopyModelFile(FileInfo file) {
         WWW www = new WWW(Application.streamingAssetsPath+"/models/"+stTrackerFileName);
         yield return www;
+        if (www.error != null)
+            yield break;
         byte[] data = www.bytes;
         print("read modles data length:"+data.Length);
         print("start to write model files:"+file.FullName);

@@ -27,7 +27,7 @@ public class WebCameraData
         //返回可以使用的摄像头
         WebCamDevice[] devices = WebCamTexture.devices;
         backWebCamTex = new WebCamTexture(devices[0].name, 640, 480, targetFrameRate);
-        frontWebCamTex = new WebCamTexture(devices[1].name, 640, 480, targetFrameRate);
+        frontWebCamTex = devices.Length > 1 ? new WebCamTexture(devices[1].name, 640, 480, targetFrameRate) : backWebCamTex;
     }
 
     public void StartCamera()

@@ -17,6 +17,20 @@ public class JobTests : PlayerTest
         Assert.True(camera.GetComponent<ColorBrightFilter>().through);
         Assert.NotNull(ResManager.Instance.ShaderMgr);
         Assert.Contains("Android: onUnityCompleted(", output.ToString());
+
+        // A phone with one camera starts it as the front one.
+        Player.cameraCount = 1;
+        try
+        {
+            Scene.Load();
+            Player.RunFrame();
+        }
+        finally
+        {
+            Player.cameraCount = 2;
+        }
+        Assert.True(Masker.Instance.webCameraData.curWebCamTex.isPlaying);
+        Assert.Equal("", errors.ToString());
     }
 
     [Fact]
@@ -169,7 +183,7 @@ public class JobTests : PlayerTest
         }
         Assert.Equal(Color.white, material.color);
         Assert.Equal(60, helpers.transform.localEulerAngles.x, 1);
-        Assert.NotNull(GameObject.Find("FlashLampSmall(Clone)") ?? GameObject.Find("FlashLampMid(Clone)"));
+        Assert.NotNull(GameObject.Find("FlashLampSmall(Clone)") ?? GameObject.Find("FlashLampMid(Clone)") ?? GameObject.Find("FlashLamp(Clone)"));
 
         Color32[] noise = Noise.GenerateWhiteNoise(4, 2);
         Assert.Equal(8, noise.Length);

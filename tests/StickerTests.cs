@@ -66,6 +66,17 @@ public class StickerTests : PlayerTest
     }
 
     [Fact]
+    public void BothOfMidRabbitsEyesSwing()
+    {
+        Send("Record", "stickerSelected", "08_midrabbit");
+        Film("face", 2);
+        Transform left = ResManager.FindChild(Mask(Item.MidRabbit).transform, "rabbit_L_eye").transform;
+        Transform right = ResManager.FindChild(Mask(Item.MidRabbit).transform, "rabbit_R_eye").transform;
+        Assert.Equal(270, right.localEulerAngles.y, 1);
+        Assert.Equal(left.localEulerAngles.x, right.localEulerAngles.x, 1);
+    }
+
+    [Fact]
     public void NodShowsHillarysSuccessAndCrownForFiveSeconds()
     {
         Send("Record", "stickerSelected", "36_hillary");
@@ -107,7 +118,7 @@ public class StickerTests : PlayerTest
         Assert.True(Shown(Item.Trump));
         Assert.Equal("FaceMask", Mask(Item.Hillary).transform.parent.name);
         Assert.Equal("FaceMask2", Mask(Item.Trump).transform.parent.name);
-        GameObject lamp = GameObject.Find("FlashLampSmall(Clone)") ?? GameObject.Find("FlashLampMid(Clone)");
+        GameObject lamp = GameObject.Find("FlashLampSmall(Clone)") ?? GameObject.Find("FlashLampMid(Clone)") ?? GameObject.Find("FlashLamp(Clone)");
         Assert.NotNull(lamp);
         Film("two_faces", 13);
         Assert.True(lamp == null);
@@ -116,6 +127,22 @@ public class StickerTests : PlayerTest
         Assert.True(Shown(Item.Hillary));
         Assert.False(Shown(Item.Trump));
         Assert.Equal("", errors.ToString());
+    }
+
+    [Fact]
+    public void ShakingBothHeadsStartsEachFlowersParticles()
+    {
+        Send("Record", "stickerSelected", "09_flower");
+        Film("two_faces", 3);
+        ParticleSystem first = Part<ParticleSystem>(Mask(Item.Flower), "Particle System");
+        ParticleSystem second = Part<ParticleSystem>(Mask(Item.Flower2), "Particle System");
+        Film("two_faces_left");
+        Assert.False(first.isPlaying);
+        Assert.False(second.isPlaying);
+
+        Film("two_faces_right");
+        Assert.True(first.isPlaying);
+        Assert.True(second.isPlaying);
     }
 
     [Fact]

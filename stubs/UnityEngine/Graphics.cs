@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Text;
 
 namespace UnityEngine
@@ -329,7 +330,7 @@ namespace UnityEngine
         public string name { get; internal set; }
     }
 
-    // The phone's two cameras, back (0) and front (1), 640x480; the host hands the playing one its frames.
+    // The phone's cameras, back (0) and front (1), 640x480; the host hands the playing one its frames.
     public class WebCamTexture : Texture
     {
         internal static readonly List<WebCamTexture> cameras = new List<WebCamTexture>();
@@ -337,7 +338,7 @@ namespace UnityEngine
 
         public static WebCamDevice[] devices
         {
-            get { return new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera" } }; }
+            get { return new[] { new WebCamDevice { name = "Back Camera" }, new WebCamDevice { name = "Front Camera" } }.Take(Player.cameraCount).ToArray(); }
         }
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)

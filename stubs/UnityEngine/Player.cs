@@ -22,6 +22,9 @@ namespace UnityEngine
         static readonly List<KeyValuePair<float, Object>> destroys = new List<KeyValuePair<float, Object>>();
         static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
 
+        // How many cameras the phone has: the back one, then the front one.
+        public static int cameraCount = 2;
+
         // What the camera rendered in the last frame.
         public static readonly RenderTexture screen = new RenderTexture(Screen.width, Screen.height, 0);
 
@@ -356,10 +359,19 @@ namespace UnityEngine
     {
         public WWW(string url)
         {
-            bytes = File.ReadAllBytes(url);
+            try
+            {
+                bytes = File.ReadAllBytes(url);
+            }
+            catch (IOException e)
+            {
+                bytes = new byte[0];
+                error = e.Message;
+            }
         }
 
         public byte[] bytes { get; private set; }
+        public string error { get; private set; }
     }
 
     public static class Application
