@@ -253,18 +253,17 @@ public class Masker : MonoBehaviour {
             webCameraData.curWebCamTex.GetPixels32(pixels);
         }
 
-        byte[] test = Color32ArrayToByteArray(pixels, bytes);
-        return test;
+        return Color32ArrayToByteArray(pixels, bytes);
     }
     // Update is called once per frame
     public void Update () {
         //不仅要考虑trackerdata的初始化了，也要考虑摄像头是否已经开始工作了
         if (trackerdata.IsInit() && webCameraData.curWebCamTex.isPlaying && webCameraData.curWebCamTex.didUpdateThisFrame)
         {
-            byte[] test = GetCameraImage(); 
+            byte[] cameraImage = GetCameraImage(); 
 
             // 通过Tracker识别出来
-            TrackerSDK.st_mobile_106_t[] FacePoint106 = trackerdata.CalTrackerData(test);
+            TrackerSDK.st_mobile_106_t[] FacePoint106 = trackerdata.CalTrackerData(cameraImage);
             bool bLostFace = trackerdata.CheckLostFace();
             if (bLostFace)
             {
