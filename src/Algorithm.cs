@@ -56,16 +56,16 @@ public class Algorithm
                         {
                             {
                                 //computing modelviews
-                                modify_Pitch = ((float)trackResult.pitch * this.factor_PitchMultiplier) + ((float)trackResult.roll - 90.0f) * (float)trackResult.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
-                                modify_Yaw = (float)trackResult.yaw * this.factor_YawMultiplier;
+                                modify_Pitch = (trackResult.pitch * this.factor_PitchMultiplier) + (trackResult.roll - 90.0f) * trackResult.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
+                                modify_Yaw = trackResult.yaw * this.factor_YawMultiplier;
                                 //睁眼程度
                                 if (trackResult.eye_dist > 120)
                                 {
-                                    modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 8) / 120, 0.142857149f);
+                                    modify_Eye = Mathf.Pow(Mathf.Pow(trackResult.eye_dist, 8) / 120, 0.142857149f);
                                 }
                                 else
                                 {
-                                    modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 11) / 100, 0.1f);
+                                    modify_Eye = Mathf.Pow(Mathf.Pow(trackResult.eye_dist, 11) / 100, 0.1f);
                                 }
                                 if (modify_Pitch > this.factor_Pitch0)
                                 {
@@ -76,7 +76,7 @@ public class Algorithm
                                     modify_Eye = modify_Eye * ((Mathf.Abs(modify_Yaw) - this.factor_YawUp0) / 100.0f + 1.0f);
                                 }
                                 //初始化位置
-                                x = ((face[46].x - 320) + this.factor_Pitch2X1 * (675f / z) * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI) - this.factor_Pitch2X2 * Mathf.Abs((float)(675f / z * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI)))) / 64f + this.x0 / z;
+                                x = ((face[46].x - 320) + this.factor_Pitch2X1 * (675f / z) * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI) - this.factor_Pitch2X2 * Mathf.Abs(675f / z * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI))) / 64f + this.x0 / z;
                                 y = ((face[46].y - 240) + this.factor_PitchYaw2y * (0.5625f / z) * (modify_Pitch - this.factor_Pitch0) * modify_Yaw + this.factor_PitchRoll2y * (0.5625f / z) * (modify_Pitch - this.factor_Pitch0) * modify_Roll) / 64f + this.y0 / z;
                                 z0 = this.factor_z0;
                                 //转换到相机坐标
@@ -101,11 +101,11 @@ public class Algorithm
         //计算头运动的模拟量modify_Pitch
         if (angles.pitch > this.factor_PitchUp0)
         {
-            modify_Pitch = (float)angles.pitch * this.factor_PitchMultiplier + (angles.roll - 90.0f) * angles.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
+            modify_Pitch = angles.pitch * this.factor_PitchMultiplier + (angles.roll - 90.0f) * angles.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
         }
         else
         {
-            modify_Pitch = (float)this.factor_PitchUp0 * this.factor_PitchMultiplier + (angles.pitch - this.factor_PitchUp0) + (angles.roll - 90.0f) * angles.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
+            modify_Pitch = this.factor_PitchUp0 * this.factor_PitchMultiplier + (angles.pitch - this.factor_PitchUp0) + (angles.roll - 90.0f) * angles.yaw * this.factor_PitchMultiplier / 90.0f + this.factor_Pitch0;
         }
         //根据左右转的程度修正modify_Pitch
         modify_Pitch = modify_Pitch + x * this.factor_x2Pitch;
@@ -120,11 +120,11 @@ public class Algorithm
         //计算张眼程度
         if (trackResult.eye_dist > 110)
         {
-            modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 8) / 120, 0.142857149f);
+            modify_Eye = Mathf.Pow(Mathf.Pow(trackResult.eye_dist, 8) / 120, 0.142857149f);
         }
         else
         {
-            modify_Eye = Mathf.Pow(Mathf.Pow((float)trackResult.eye_dist, 11) / 100, 0.1f);
+            modify_Eye = Mathf.Pow(Mathf.Pow(trackResult.eye_dist, 11) / 100, 0.1f);
         }
         if (modify_Pitch > this.factor_Pitch0)
         {
@@ -136,7 +136,7 @@ public class Algorithm
 
         //计算关键参数
         z = (z0 / modify_Eye) / 10.0f * 2.4f * Mathf.Pow(Mathf.Cos(modify_Yaw / 180.0f * Mathf.PI), 0.5f);
-        x = ((face[46].x - 320) + this.factor_Roll2xy * Mathf.Sin(modify_Roll / 180f * Mathf.PI) * modify_Roll + this.factor_Pitch2X1 * (675f / z) * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI) - this.factor_Pitch2X2 * Mathf.Abs((float)(675f / z * Mathf.Sin((modify_Pitch + -this.factor_Pitch0) / 180.0f * Mathf.PI)))) / 64f + this.x0 / z;
+        x = ((face[46].x - 320) + this.factor_Roll2xy * Mathf.Sin(modify_Roll / 180f * Mathf.PI) * modify_Roll + this.factor_Pitch2X1 * (675f / z) * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI) - this.factor_Pitch2X2 * Mathf.Abs(675f / z * Mathf.Sin((modify_Pitch - this.factor_Pitch0) / 180.0f * Mathf.PI))) / 64f + this.x0 / z;
         y = ((face[46].y - 240) + this.factor_Roll2xy * Mathf.Cos(modify_Roll / 180f * Mathf.PI) * modify_Roll + this.factor_PitchYaw2y * (0.5625f / z) * (modify_Pitch - this.factor_Pitch0) * modify_Yaw + this.factor_PitchRoll2y * (0.5625f / z) * (modify_Pitch - this.factor_Pitch0) * modify_Roll) / 64f + this.y0 / z;
 
         X = -x * z / this.factor_XScale;

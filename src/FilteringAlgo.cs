@@ -35,12 +35,12 @@ public class FilteringAlgo
     }
     else
     {
-      pitch_Bar = pitch_Bar * 1.92f / ((float)System.Math.Abs(pitch_Bar - calculateResult[0].x) + 1.92f) + calculateResult[0].x * (float)System.Math.Abs(pitch_Bar - calculateResult[0].x) / ((float)System.Math.Abs(pitch_Bar - calculateResult[0].x) + 1.92f);
-      yaw_Bar = yaw_Bar * 1.92f / ((float)System.Math.Abs(yaw_Bar - calculateResult[0].y) + 1.92f) + calculateResult[0].y * (float)System.Math.Abs(yaw_Bar - calculateResult[0].y) / ((float)System.Math.Abs(yaw_Bar - calculateResult[0].y) + 1.92f);
-      roll_Bar = roll_Bar * 1.92f / ((float)System.Math.Abs(roll_Bar - calculateResult[0].z) + 1.92f) + calculateResult[0].z * (float)System.Math.Abs(roll_Bar - calculateResult[0].z) / ((float)System.Math.Abs(roll_Bar - calculateResult[0].z) + 1.92f);
-      X_Bar = X_Bar * (1.32f / ((float)System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y + 1.32f)) + calculateResult[1].x * ((float)System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y / ((float)System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y + 1.32f));
-      Y_Bar = Y_Bar * (1.76f / ((float)System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y + 1.76f)) + calculateResult[1].y * ((float)System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y / ((float)System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y + 1.76f));
-      Z_Bar = Z_Bar * (0.066f / ((float)System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar + 0.066f)) + calculateResult[1].z * ((float)System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar / ((float)System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar + 0.066f));
+      pitch_Bar = pitch_Bar * 1.92f / (System.Math.Abs(pitch_Bar - calculateResult[0].x) + 1.92f) + calculateResult[0].x * System.Math.Abs(pitch_Bar - calculateResult[0].x) / (System.Math.Abs(pitch_Bar - calculateResult[0].x) + 1.92f);
+      yaw_Bar = yaw_Bar * 1.92f / (System.Math.Abs(yaw_Bar - calculateResult[0].y) + 1.92f) + calculateResult[0].y * System.Math.Abs(yaw_Bar - calculateResult[0].y) / (System.Math.Abs(yaw_Bar - calculateResult[0].y) + 1.92f);
+      roll_Bar = roll_Bar * 1.92f / (System.Math.Abs(roll_Bar - calculateResult[0].z) + 1.92f) + calculateResult[0].z * System.Math.Abs(roll_Bar - calculateResult[0].z) / (System.Math.Abs(roll_Bar - calculateResult[0].z) + 1.92f);
+      X_Bar = X_Bar * (1.32f / (System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y + 1.32f)) + calculateResult[1].x * (System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y / (System.Math.Abs(X_Bar - calculateResult[1].x) * calculateResult[2].y + 1.32f));
+      Y_Bar = Y_Bar * (1.76f / (System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y + 1.76f)) + calculateResult[1].y * (System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y / (System.Math.Abs(Y_Bar - calculateResult[1].y) * calculateResult[2].y + 1.76f));
+      Z_Bar = Z_Bar * (0.066f / (System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar + 0.066f)) + calculateResult[1].z * (System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar / (System.Math.Abs(Z_Bar - calculateResult[1].z) / Z_Bar + 0.066f));
     }
   }
 }

@@ -25,11 +25,11 @@ public class MagicMaskBase : MaskBase
 	{
 		TrackerSDK.st_mobile_106_t faceResult = Masker.Instance.trackerData.GetFirstFaceResult();
 		TrackerSDK.cv_pointf_t[] points_array = faceResult.points_array;
-		float x1 = points_array [52].x / (float)ConfigRes.ImageWidth;
-		float y1 = points_array [52].y / (float)ConfigRes.ImageHeigth;
+		float x1 = points_array [52].x / ConfigRes.ImageWidth;
+		float y1 = points_array [52].y / ConfigRes.ImageHeigth;
 		
-		float x2 = points_array [61].x / (float)ConfigRes.ImageWidth;
-		float y2 = points_array [61].y / (float)ConfigRes.ImageHeigth;
+		float x2 = points_array [61].x / ConfigRes.ImageWidth;
+		float y2 = points_array [61].y / ConfigRes.ImageHeigth;
 		
 		if(!Masker.Instance.IsCurCameraFront())
 		{

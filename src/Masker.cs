@@ -339,7 +339,7 @@ public class Masker : MonoBehaviour {
         GameObject capture = GameObject.Find("3DCamera");
         //Behaviour是组件的基类。
         ColorBrightFilter lbf = capture.GetComponent<ColorBrightFilter>();
-        ((Behaviour)lbf).enabled = enabled;
+        lbf.enabled = enabled;
     }
 
     private bool isBeautifyModel(string modelId)

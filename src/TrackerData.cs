@@ -104,13 +104,13 @@ public class TrackerData
     void CalFaceAnlgeData()
     {
         TrackerSDK.st_mobile_106_t result1 = result[0];
-        firstAngleCache.Add(new TrackAngles((float)result1.yaw, (float)result1.pitch, (float)result1.roll));
+        firstAngleCache.Add(new TrackAngles(result1.yaw, result1.pitch, result1.roll));
 
         // Only the first two faces have angles recorded.
         if (result.Length > 1)
         {
             TrackerSDK.st_mobile_106_t result2 = result[1];
-            secondAngleCache.Add(new TrackAngles((float)result2.yaw, (float)result2.pitch, (float)result2.roll));
+            secondAngleCache.Add(new TrackAngles(result2.yaw, result2.pitch, result2.roll));
         }
     }
 
