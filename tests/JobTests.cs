@@ -3,11 +3,11 @@ using UnityEngine;
 using Xunit;
 using Item = ConfigRes.MaskItem;
 
-// One test a job of ../shared/jobs.md, through the scene as the example builds it.
+// One test a job of the app, through the scene as the example builds it.
 public class JobTests : PlayerTest
 {
     [Fact]
-    public void J1_StartCopiesTheModelStartsTrackerAndCameraAndTellsAndroid()
+    public void StartCopiesTheModelStartsTrackerAndCameraAndTellsAndroid()
     {
         GameObject camera = GameObject.Find("3DCamera");
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "track.tar")));
@@ -34,7 +34,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J2_TheShownMaskFollowsTheFaceAndHidesWhenItIsLost()
+    public void TheShownMaskFollowsTheFaceAndHidesWhenItIsLost()
     {
         Send("Record", "stickerSelected", "31_lantern");
         Film("face", 3);
@@ -54,7 +54,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J3_ChoosingAStickerMakesItAndItsBoundMasksAndAnUnknownOneNothing()
+    public void ChoosingAStickerMakesItAndItsBoundMasksAndAnUnknownOneNothing()
     {
         Film("face", 3);
         Send("Record", "stickerSelected", "11_bird");
@@ -76,7 +76,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J4_SwitchingCameraPlaysTheOtherOneFlipsThePlaneAndClearsTheMasks()
+    public void SwitchingCameraPlaysTheOtherOneFlipsThePlaneAndClearsTheMasks()
     {
         Send("Record", "stickerSelected", "11_bird");
         Film("face", 3);
@@ -92,7 +92,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J5_SwitchSoundMutesAndUnmutesTheStickersSound()
+    public void SwitchSoundMutesAndUnmutesTheStickersSound()
     {
         Send("Record", "stickerSelected", "11_bird");
         Film("face", 3);
@@ -107,7 +107,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J6_SwipeUpReachesTheShownMasksAndOtherActionsDoNothing()
+    public void SwipeUpReachesTheShownMasksAndOtherActionsDoNothing()
     {
         Send("Record", "stickerSelected", "32_pvz");
         Film("face", 3);
@@ -121,7 +121,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J7_TakePhotoSavesTheScreenWithTheWatermarkAndTellsAndroid()
+    public void TakePhotoSavesTheScreenWithTheWatermarkAndTellsAndroid()
     {
         Film("face", 2);
         Send("Record", "takePhoto");
@@ -139,7 +139,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J8_RecordScreenStartsAndStopsTheRecorderWithItsAttributes()
+    public void RecordScreenStartsAndStopsTheRecorderWithItsAttributes()
     {
         Send("Record", "recordScreen", "x");
         Assert.DoesNotContain("ShareREC", output.ToString());
@@ -152,7 +152,7 @@ public class JobTests : PlayerTest
     }
 
     [Fact]
-    public void J10_TheCameraFilterAndSceneHelpers()
+    public void TheCameraFilterAndSceneHelpers()
     {
         Film("face");
         Color face = ScreenCapture.Capture().GetPixel(320, 240);

@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 using Item = ConfigRes.MaskItem;
 
-// J9: one test a group of stickers, chosen with a face in frame, reacting as their code says to the sample frames.
+// The stickers: one test a group of them, chosen with a face in frame, reacting as their code says to the sample frames.
 public class StickerTests : PlayerTest
 {
     public StickerTests()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// The rules face tracking (J2) rests on: the tracker's faces, the camera flips, the first frame and the mouth.
+// The rules face tracking rests on: the tracker's faces, the camera flips, the first frame and the mouth.
 public class TrackerTests : PlayerTest
 {
     static TrackerData Tracker
