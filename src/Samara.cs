@@ -44,10 +44,10 @@ public class Samara : MaskBase
             
             while (true)
             {
-                int num = UnityEngine.Random.Range(0, 6);
-                if (num != randomrecord)
+                int randomIndex = UnityEngine.Random.Range(0, MaxCount);
+                if (randomIndex != randomrecord)
                 {
-                    randomrecord = num;
+                    randomrecord = randomIndex;
                     break;
                 }
             }
